@@ -121,17 +121,17 @@ namespace TermDroid
 
 				// Style is made of five ';'-separated parts. The first three are
 				// "size,style,colour" for the top text, the status and the label, and the last two
-				// are the top and bottom backgrounds. For example, "14,1,#FF0000;;;;" would throw
-				// on the second part.
+				// are the top and bottom backgrounds. Empty parts keep the defaults, as in
+				// "14,1,#FF0000;;;;".
 				if (!string.IsNullOrEmpty(holder.style))
 				{
 					try
 					{
 						string[] styles = holder.style.Split(';'); 
 
-                        string[] styleTop = styles[0].Split(',');
-                        string[] styleTopStatus = styles[1].Split(',');
-                        string[] styleLabel = styles[2].Split(',');
+                        string[] styleTop = (styles[0] + ",,").Split(',');
+                        string[] styleTopStatus = (styles[1] + ",,").Split(',');
+                        string[] styleLabel = (styles[2] + ",,").Split(',');
 						string styleTopBackground = styles[3];
 						string styleLabelBackground = styles[4];
 

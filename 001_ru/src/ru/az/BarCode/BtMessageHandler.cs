@@ -33,9 +33,9 @@ namespace ru.az.BarCode
                     string resultData = msg.Obj?.ToString() ?? "";
                     if (!String.IsNullOrEmpty(resultData))
                     {
-                        // The read goes to the top panel as BarCodeType.NONE. The sound plays
+                        // The read goes to the top panel as BarCodeType.ANY. The sound plays
                         // whenever a top panel exists, whether or not that panel used the read.
-                        BarCodeData scanResult = new BarCodeData(resultData, BarCodeType.NONE);
+                        BarCodeData scanResult = new BarCodeData(resultData, BarCodeType.ANY);
                         var panel = (TermDroid.BasePanel)context.panels.Peek();
                         if (panel != null)
                         {

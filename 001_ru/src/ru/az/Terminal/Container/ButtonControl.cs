@@ -1,4 +1,3 @@
-using WELSANIA.Terminal.Controls;
 using Android.App;
 using Android.Content;
 using Android.Util;

@@ -1,0 +1,27 @@
+namespace ru.az.Common
+{
+    using System.Globalization;
+
+    /// <summary>
+    /// A boxed 64-bit number, as the transport's Java original kept ids.
+    /// </summary>
+    public class Long
+    {
+        private long value;
+
+        public Long(long value)
+        {
+            this.value = value;
+        }
+
+        public Long(string value)
+        {
+            this.value = long.Parse(value, CultureInfo.InvariantCulture);
+        }
+
+        public override string ToString()
+        {
+            return value.ToString(CultureInfo.InvariantCulture);
+        }
+    }
+}

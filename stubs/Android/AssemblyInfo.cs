@@ -1,0 +1,3 @@
+// Stand-in assembly: its host-facing members are internal, for the Launcher and the tests.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Launcher")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TermDroid.Tests")]
