@@ -47,6 +47,7 @@ namespace Launcher
                         throw new InvalidOperationException("no camera request");
                     break;
                 case "bt":
+                    for (int i = 0; i < 100 && BluetoothAdapter.Scanner.Connected == null; i++) Thread.Sleep(20); // the app connects on its own thread
                     if (BluetoothAdapter.Scanner.Connected == null) throw new InvalidOperationException("the Bluetooth scanner is not connected");
                     BluetoothAdapter.Feed(rest);
                     Thread.Sleep(100); // the app's reader thread hands the line on to the UI thread
@@ -80,7 +81,7 @@ namespace Launcher
                     Spinner spinner = Numbered(args) as Spinner;
                     if (spinner == null) throw new InvalidOperationException("view " + args[0] + " is not a spinner");
                     int position = int.Parse(args[1]);
-                    if (spinner.Adapter == null || position < 0 || position >= spinner.Adapter.Count) throw new ArgumentOutOfRangeException("K", "no item " + position);
+                    if (spinner.Adapter == null || position < 0 || position >= spinner.Adapter.Count) throw new InvalidOperationException("no item " + position);
                     spinner.SetSelection(position);
                     break;
                 case "key":
@@ -107,10 +108,10 @@ namespace Launcher
 
         private static View Numbered(string[] args)
         {
-            if (args.Length == 0) throw new ArgumentException("a view number is missing");
+            if (args.Length == 0) throw new InvalidOperationException("a view number is missing");
             List<View> views = Walk(null);
             int n = int.Parse(args[0]);
-            if (n < 1 || n > views.Count) throw new ArgumentOutOfRangeException("N", "no view " + n);
+            if (n < 1 || n > views.Count) throw new InvalidOperationException("no view " + n);
             return views[n - 1];
         }
 
@@ -167,7 +168,7 @@ namespace Launcher
             if (view is EditText) return (view.IsFocused ? "*[" : "[") + Flat(((EditText)view).Text) + "]";
             if (view is CheckBox) return (((CheckBox)view).Checked ? "[x] " : "[ ] ") + Flat(((CheckBox)view).Text);
             if (view is Button) return "(" + Flat(((Button)view).Text) + ")";
-            if (view is TextView) return ((TextView)view).Text.Length == 0 ? null : Flat(((TextView)view).Text);
+            if (view is TextView) return string.IsNullOrWhiteSpace(((TextView)view).Text) ? null : Flat(((TextView)view).Text);
             if (view is Spinner) return "<" + Selected((Spinner)view) + "> of " + (((Spinner)view).Adapter?.Count ?? 0);
             ImageView image = view as ImageView;
             if (image != null && image.Bitmap != null) return "(image " + image.Bitmap.Width + "x" + image.Bitmap.Height + ")";

@@ -162,6 +162,7 @@ namespace Android.Views
             if (child.parent != null) throw new InvalidOperationException("The specified child already has a parent.");
             Children.Insert(index, child);
             child.parent = this;
+            if (child.LayoutParameters == null) child.LayoutParameters = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         }
 
         public void RemoveView(View child)

@@ -100,6 +100,7 @@ namespace Android.Host
             Activity previous = Top;
             Activity activity = (Activity)Activator.CreateInstance(type);
             activity.Intent = intent;
+            activity.ActionBar.Title = type.GetCustomAttribute<ActivityAttribute>().Label;
             lock (Activities) Activities.Add(activity);
             if (previous != null) previous.Pause();
             activity.Create();

@@ -32,8 +32,7 @@ namespace ru.az.BarCode
         {
             lock (sync)
             {
-                if (thread != null)
-                    return;
+                if (thread != null) return;
                 cancel = new CancellationTokenSource();
                 CancellationToken token = cancel.Token;
                 thread = new Thread(() => run(address, delayMs, secure, token)) { IsBackground = true, Name = "BlueTooth" };
@@ -46,11 +45,9 @@ namespace ru.az.BarCode
             Thread reader;
             lock (sync)
             {
-                if (thread == null)
-                    return;
+                if (thread == null) return;
                 cancel.Cancel();
-                if (socket != null)
-                    socket.Close();
+                if (socket != null) socket.Close();
                 reader = thread;
                 thread = null;
             }
@@ -62,8 +59,7 @@ namespace ru.az.BarCode
             while (!token.IsCancellationRequested)
             {
                 string error = connectAndRead(address, secure, token);
-                if (token.IsCancellationRequested)
-                    break;
+                if (token.IsCancellationRequested) break;
                 handler.ObtainMessage(Constants.MESSAGE_TOAST, new Java.Lang.String(error)).SendToTarget();
                 token.WaitHandle.WaitOne(delayMs);
             }
@@ -75,8 +71,7 @@ namespace ru.az.BarCode
             BluetoothAdapter adapter = BluetoothAdapter.DefaultAdapter;
             BluetoothDevice device = adapter == null ? null : adapter.BondedDevices
                 .FirstOrDefault(d => String.IsNullOrEmpty(address) || String.Equals(d.Address, address, StringComparison.OrdinalIgnoreCase));
-            if (device == null)
-                return "Bluetooth scanner not found.";
+            if (device == null) return "Bluetooth scanner not found.";
             BluetoothSocket s = null;
             try
             {
@@ -84,8 +79,7 @@ namespace ru.az.BarCode
                 s = secure ? device.CreateRfcommSocketToServiceRecord(uuid) : device.CreateInsecureRfcommSocketToServiceRecord(uuid);
                 lock (sync)
                 {
-                    if (token.IsCancellationRequested)
-                        return null;
+                    if (token.IsCancellationRequested) return null;
                     socket = s;
                 }
                 s.Connect();
@@ -103,11 +97,9 @@ namespace ru.az.BarCode
             {
                 lock (sync)
                 {
-                    if (socket == s)
-                        socket = null;
+                    if (socket == s) socket = null;
                 }
-                if (s != null)
-                    s.Close();
+                if (s != null) s.Close();
             }
         }
 
