@@ -13,7 +13,6 @@ namespace Launcher
             string data = "appdata";
             for (int i = 0; i + 1 < args.Length; i++)
                 if (args[i] == "--data") data = args[i + 1];
-            AppDomain.CurrentDomain.FirstChanceException += (s, e) => Console.WriteLine("FCE: " + e.Exception.GetType().Name + ": " + e.Exception.Message + "\n" + e.Exception.StackTrace);
             Device.DataDir = data;
             Device.App = Assembly.Load("TermDroid");
             Device.Output = Console.WriteLine;
