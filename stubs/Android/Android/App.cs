@@ -60,7 +60,7 @@ namespace Android.App
         public FragmentManager FragmentManager { get; private set; }
         public MenuInflater MenuInflater { get; private set; }
         public Application Application { get { return (Application)Application.Context; } }
-        public View CurrentFocus { get; internal set; }
+        internal View CurrentFocus { get; set; }
         internal View Content { get; private set; }
         internal bool Resumed { get { return resumed; } }
 

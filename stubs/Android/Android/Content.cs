@@ -76,15 +76,15 @@ namespace Android.Content
         public Intent(Context context, Type type) { Component = type; }
 
         public string Action { get; set; }
-        public Type Component { get; private set; }
+        internal Type Component { get; private set; }
 
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
-        public Intent PutExtra(string name, byte[] value) { extras[name] = value; return this; }
+        internal Intent PutExtra(string name, byte[] value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, IParcelable value) { extras[name] = value; return this; }
         public string GetStringExtra(string name) { return Extra(name) as string; }
         public byte[] GetByteArrayExtra(string name) { return Extra(name) as byte[]; }
-        public IParcelable GetParcelableExtra(string name) { return Extra(name) as IParcelable; }
+        internal IParcelable GetParcelableExtra(string name) { return Extra(name) as IParcelable; }
 
         private object Extra(string name)
         {

@@ -72,7 +72,6 @@ namespace Android.Graphics
     {
         public enum Style
         {
-            Fill = 0,
             Stroke = 1,
         }
 

@@ -14,12 +14,11 @@ namespace Android.Util
     {
         Px = 0,
         Dip = 1,
-        Sp = 2,
     }
 
     public class DisplayMetrics : Java.Lang.Object
     {
-        public float Density { get { return 1f; } }
+        internal float Density { get { return 1f; } }
     }
 
     public static class TypedValue

@@ -19,7 +19,7 @@ namespace Android.OS
             thread.Start();
         }
 
-        public static Looper MainLooper
+        internal static Looper MainLooper
         {
             get
             {
@@ -87,7 +87,7 @@ namespace Android.OS
         private Bundle data;
         public int What { get; set; }
         public Java.Lang.Object Obj { get; set; }
-        public Handler Target { get; set; }
+        internal Handler Target { get; set; }
         public Bundle Data { get { return data ?? (data = new Bundle()); } set { data = value; } }
         public void SendToTarget() { Target.SendMessage(this); }
     }

@@ -18,7 +18,7 @@ using Android.Widget;
 
 namespace Android.Views
 {
-    public enum ViewStates
+    internal enum ViewStates
     {
         Visible = 0,
         Invisible = 4,
@@ -34,11 +34,9 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0,
         CenterHorizontal = 1,
         Left = 3,
         Right = 5,
-        CenterVertical = 16,
         Center = 17,
         Top = 48,
         Bottom = 80,
@@ -56,7 +54,7 @@ namespace Android.Views
         public Context Context { get; private set; }
         public int Id { get; set; }
         public Java.Lang.Object Tag { get; set; }
-        public ViewStates Visibility { get; set; }
+        internal ViewStates Visibility { get; set; }
         public bool Focusable { get; set; }
         public bool FocusableInTouchMode { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
@@ -72,7 +70,7 @@ namespace Android.Views
             set { enabled = value; }
         }
 
-        public bool IsFocused
+        internal bool IsFocused
         {
             get { Activity activity = Context as Activity; return activity != null && activity.CurrentFocus == this; }
         }
@@ -107,7 +105,7 @@ namespace Android.Views
         }
 
         /// <summary>A tap: enabled views run their click handlers and take focus where they can.</summary>
-        public virtual bool PerformClick()
+        internal virtual bool PerformClick()
         {
             if (!Enabled) return false;
             if (Focusable || FocusableInTouchMode) RequestFocus();
@@ -153,8 +151,8 @@ namespace Android.Views
 
         public ViewGroup(Context context) : base(context) { }
 
-        public int ChildCount { get { return Children.Count; } }
-        public View GetChildAt(int index) { return Children[index]; }
+        internal int ChildCount { get { return Children.Count; } }
+        internal View GetChildAt(int index) { return Children[index]; }
         public void AddView(View child) { AddView(child, Children.Count); }
 
         public void AddView(View child, int index)
@@ -165,7 +163,7 @@ namespace Android.Views
             if (child.LayoutParameters == null) child.LayoutParameters = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         }
 
-        public void RemoveView(View child)
+        internal void RemoveView(View child)
         {
             if (Children.Remove(child)) child.parent = null;
         }
@@ -205,7 +203,6 @@ namespace Android.Views
         VolumeUp = 24,
         VolumeDown = 25,
         Enter = 66,
-        Menu = 82,
         F1 = 131, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
         NumpadEnter = 160,
     }

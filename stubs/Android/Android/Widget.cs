@@ -164,7 +164,7 @@ namespace Android.Widget
         public CheckBox(Context context) : base(context) { }
         public bool Checked { get; set; }
 
-        public override bool PerformClick()
+        internal override bool PerformClick()
         {
             if (Enabled) Checked = !Checked;
             return base.PerformClick();
@@ -302,7 +302,6 @@ namespace Android.Text
     public enum InputTypes
     {
         ClassText = 1,
-        ClassNumber = 2,
         ClassPhone = 3,
         TextVariationPassword = 0x80,
         NumberFlagDecimal = 0x2000,
