@@ -128,6 +128,7 @@ namespace ru.az.Terminal.Container
 
         public void controlKeyDown(object sender, View.KeyEventArgs e)
         {
+            OnEnterKeyDown(e);
         }
 
         /// <summary>
