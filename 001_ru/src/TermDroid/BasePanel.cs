@@ -190,8 +190,11 @@ namespace TermDroid
 				method.addObject(obj);
 			ParamsPart data = new ParamsPart();
 			foreach (BaseControl control in controls)
-				if (control.getValue() != null)
-					data.setParam(control.getCode(), control.getValue());
+			{
+				string value = control.getValue();
+				if (value != null)
+					data.setParam(control.getCode(), value);
+			}
 			Envelope env = new Envelope();
 			env.setPart("method", method);
 			env.setPart("data", data);

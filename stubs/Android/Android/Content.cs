@@ -201,11 +201,12 @@ namespace Android.Content
     /// <summary>The app's Properties/AndroidManifest.xml, copied beside the app assembly.</summary>
     internal static class Manifest
     {
-        private static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
+        private static readonly XNamespace android = Android.Views.ResourceFiles.Android;
+        private static XElement root;
 
         private static XElement Root
         {
-            get { return XDocument.Load(Path.Combine(Device.AppDir, "Properties", "AndroidManifest.xml")).Root; }
+            get { return root ?? (root = XDocument.Load(Path.Combine(Device.AppDir, "Properties", "AndroidManifest.xml")).Root); }
         }
 
         public static string Package { get { return (string)Root.Attribute("package"); } }

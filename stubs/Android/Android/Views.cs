@@ -308,17 +308,23 @@ namespace Android.Views
     {
         public static readonly XNamespace Android = "http://schemas.android.com/apk/res/android";
 
+        private static Type[] Kinds
+        {
+            get
+            {
+                string designer = Device.App.GetCustomAttribute<global::Android.Runtime.ResourceDesignerAttribute>().FullName;
+                return Device.App.GetType(designer).GetNestedTypes();
+            }
+        }
+
         private static Type Kind(string kind)
         {
-            string designer = Device.App.GetCustomAttribute<global::Android.Runtime.ResourceDesignerAttribute>().FullName;
-            return Device.App.GetType(designer).GetNestedTypes().First(t => t.Name.Equals(kind, StringComparison.OrdinalIgnoreCase));
+            return Kinds.First(t => t.Name.Equals(kind, StringComparison.OrdinalIgnoreCase));
         }
 
         public static string Name(int resid)
         {
-            string designer = Device.App.GetCustomAttribute<global::Android.Runtime.ResourceDesignerAttribute>().FullName;
-            return Device.App.GetType(designer).GetNestedTypes().SelectMany(t => t.GetFields())
-                .First(f => f.IsLiteral && (int)f.GetRawConstantValue() == resid).Name;
+            return Kinds.SelectMany(t => t.GetFields()).First(f => f.IsLiteral && (int)f.GetRawConstantValue() == resid).Name;
         }
 
         /// <summary>"@+id/name" or "@id/name" to its number in Resource.Id.</summary>

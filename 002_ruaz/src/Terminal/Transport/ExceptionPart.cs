@@ -15,16 +15,6 @@ namespace ru.az.Terminal.Transport
         private string code;
         private string message;
 
-        public ExceptionPart(string code, string message)
-        {
-            this.code = code;
-            this.message = message;
-        }
-
-        public ExceptionPart()
-        {
-        }
-
         public string getCode()
         {
             return code;

@@ -19,11 +19,6 @@ namespace ru.az.Terminal.Transport
             values[code] = value;
         }
 
-        public string getParam(string code)
-        {
-            return (string)values[code];
-        }
-
         public void buildPart(XmlReader reader)
         {
             if (reader.Name != NAME) return;
