@@ -3,14 +3,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Threading;
 using Android.App;
 using Android.Bluetooth;
 using Android.Content;
 using Android.Host;
-using Android.Preferences;
 using Android.Views;
 using Android.Widget;
 
@@ -96,10 +94,9 @@ namespace Launcher
                     if (!top.SelectMenuItem(rest)) throw new InvalidOperationException("no menu item " + rest);
                     break;
                 case "scan":
-                    ISharedPreferences prefs = PreferenceManager.GetDefaultSharedPreferences(Application.Context);
-                    string action = prefs.GetString("ScanIntentAction", "com.dwexample.ACTION");
-                    string extra = prefs.GetString("ScanIntentExtra", "com.symbol.datawedge.data_string");
-                    Application.Context.SendBroadcast(new Intent(action).PutExtra(extra, rest));
+                    TermDroid.MainActivity main = top as TermDroid.MainActivity;
+                    if (main == null) throw new InvalidOperationException("scan: the top activity is not the main one");
+                    main.SendBroadcast(new Intent(main.getScanBroadcastAction()).PutExtra(main.getScanBroadcastExtra(), rest));
                     break;
                 default:
                     throw new InvalidOperationException("unknown command: " + command);
@@ -135,7 +132,6 @@ namespace Launcher
 
         private static void Walk(View view, int depth, bool number, StringBuilder text, List<View> numbered)
         {
-            if (view.Visibility != ViewStates.Visible) return;
             string line = Describe(view);
             if (line != null)
             {
@@ -159,8 +155,7 @@ namespace Launcher
             ViewGroup group = view as ViewGroup;
             if (group == null || view is Spinner) return;
             // A group shows no line of its own; it indents its children when it holds more than one.
-            List<View> children = group.Children.Where(c => c.Visibility == ViewStates.Visible).ToList();
-            foreach (View child in children) Walk(child, children.Count > 1 ? depth + 1 : depth, number, text, numbered);
+            foreach (View child in group.Children) Walk(child, group.Children.Count > 1 ? depth + 1 : depth, number, text, numbered);
         }
 
         private static string Describe(View view)
@@ -179,7 +174,7 @@ namespace Launcher
         {
             if (spinner.SelectedItemPosition < 0) return "";
             View shown = spinner.Adapter.GetView(spinner.SelectedItemPosition, null, spinner);
-            while (shown is ViewGroup && ((ViewGroup)shown).ChildCount > 0) shown = ((ViewGroup)shown).GetChildAt(0);
+            while (shown is ViewGroup && ((ViewGroup)shown).Children.Count > 0) shown = ((ViewGroup)shown).Children[0];
             TextView text = shown as TextView;
             return text != null ? Flat(text.Text) : Flat(spinner.SelectedItem?.ToString());
         }

@@ -22,7 +22,7 @@ namespace WmsServer
 
         private readonly string dir = AppContext.BaseDirectory;
         private readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
-        private readonly List<string> images = new List<string>();
+        private int images;
         private HttpListener listener;
 
         /// <summary>The login address, what the terminal keeps as its server.</summary>
@@ -139,10 +139,10 @@ namespace WmsServer
             XElement reply = XDocument.Load(file).Root;
             if (code == "SAVEIMAGE")
             {
-                images.Add(session.Params.GetValueOrDefault("IMAGE"));
-                session.Params["ID"] = images.Count.ToString();
+                images++;
+                session.Params["ID"] = images.ToString();
                 foreach (XElement o in reply.Elements("response").Elements("object"))
-                    o.SetAttributeValue("code", images.Count);
+                    o.SetAttributeValue("code", images);
             }
             foreach (XElement d in reply.Descendants("data").Elements("PARAMS").Elements())
             {

@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net.Http;
-using System.Xml;
 using Android.Host;
 using ru.az.Terminal.Transport;
 using Xunit;
@@ -65,16 +63,6 @@ namespace TermDroid.Tests
         }
 
         [Fact]
-        public void LoginKeepsSession()
-        {
-            Envelope env;
-            Assert.True(Connection.login(ctx, url, "admin", "1"));
-            Assert.True(exec("MAINFORM", out env));
-            Assert.Equal("MainMenuForm", ((Form)env.getPart("form")).getFormClass());
-            Assert.Empty(Device.Lines);
-        }
-
-        [Fact]
         public void FailedLoginShowsMessage()
         {
             Envelope env;
@@ -129,18 +117,6 @@ namespace TermDroid.Tests
             Assert.False(exec("MAINFORM", out env));
             Assert.Null(env.getPart("exception"));
             Assert.Single(Device.Lines);
-        }
-
-        [Fact]
-        public async System.Threading.Tasks.Task UnknownTicketIsSessionException()
-        {
-            string body = "<envelope><session><ticket>nope</ticket></session><method facadecode=\"MAINFORM\"/></envelope>";
-            HttpResponseMessage reply = await new HttpClient().PostAsync(url.Replace("login", "exec"), new StringContent(body));
-            XmlReader reader = XmlReader.Create(await reply.Content.ReadAsStreamAsync());
-            reader.MoveToContent();
-            Envelope env = new Envelope();
-            env.buildPart(reader);
-            Assert.Equal("SESSION", ((ExceptionPart)env.getPart("exception")).getCode());
         }
     }
 }

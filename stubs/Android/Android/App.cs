@@ -38,7 +38,6 @@ namespace Android.App
         public string Title { get; set; }
         internal bool IsShowing = true;
         public void Hide() { IsShowing = false; }
-        public void Show() { IsShowing = true; }
     }
 
     public class Activity : Context
@@ -54,7 +53,6 @@ namespace Android.App
             MenuInflater = new MenuInflater();
         }
 
-        public Intent Intent { get; set; }
         public Window Window { get; private set; }
         public ActionBar ActionBar { get; private set; }
         public FragmentManager FragmentManager { get; private set; }

@@ -38,7 +38,7 @@ namespace Android.Content
 
         public void StartActivity(Intent intent)
         {
-            Device.Start(intent.Component, intent);
+            Device.Start(intent.Component);
         }
 
         public void SendBroadcast(Intent intent)

@@ -44,16 +44,12 @@ namespace Android.Graphics
         }
 
         public static implicit operator int(Color color) { return unchecked((int)color.argb); }
-
-        public override string ToString() { return "#" + argb.ToString("X8"); }
     }
 
     public enum TypefaceStyle
     {
         Normal = 0,
         Bold = 1,
-        Italic = 2,
-        BoldItalic = 3,
     }
 
     public class Typeface : Java.Lang.Object
@@ -75,9 +71,8 @@ namespace Android.Graphics
             Stroke = 1,
         }
 
-        private Style style;
         public Color Color { get; set; }
-        public void SetStyle(Style style) { this.style = style; }
+        public void SetStyle(Style style) { }
     }
 
     public class Bitmap : Java.Lang.Object

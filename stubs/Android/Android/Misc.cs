@@ -75,10 +75,8 @@ namespace Android.Net
 {
     public class Uri : Java.Lang.Object, Android.OS.IParcelable
     {
-        internal Uri(string text, string filePath) { Text = text; FilePath = filePath; }
-        internal string Text { get; private set; }
+        internal Uri(string filePath) { FilePath = filePath; }
         internal string FilePath { get; private set; }
-        public override string ToString() { return Text; }
     }
 }
 

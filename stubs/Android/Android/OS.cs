@@ -88,7 +88,7 @@ namespace Android.OS
         public int What { get; set; }
         public Java.Lang.Object Obj { get; set; }
         internal Handler Target { get; set; }
-        public Bundle Data { get { return data ?? (data = new Bundle()); } set { data = value; } }
+        public Bundle Data { get { return data ?? (data = new Bundle()); } }
         public void SendToTarget() { Target.SendMessage(this); }
     }
 

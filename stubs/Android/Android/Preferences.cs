@@ -38,7 +38,7 @@ namespace Android.Preferences
 
         internal virtual View CreateView(Context context)
         {
-            LinearLayout row = new LinearLayout(context) { Orientation = Orientation.Vertical };
+            LinearLayout row = new LinearLayout(context);
             row.AddView(new TextView(context) { Text = Title });
             summaryView = new TextView(context) { Text = summary };
             row.AddView(summaryView);

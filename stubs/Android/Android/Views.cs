@@ -18,13 +18,6 @@ using Android.Widget;
 
 namespace Android.Views
 {
-    internal enum ViewStates
-    {
-        Visible = 0,
-        Invisible = 4,
-        Gone = 8,
-    }
-
     public enum MeasureSpecMode
     {
         Unspecified = 0,
@@ -54,15 +47,12 @@ namespace Android.Views
         public Context Context { get; private set; }
         public int Id { get; set; }
         public Java.Lang.Object Tag { get; set; }
-        internal ViewStates Visibility { get; set; }
         public bool Focusable { get; set; }
         public bool FocusableInTouchMode { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public Drawable Background { get; set; }
         public int Width { get { return 480; } }
         public int MeasuredHeight { get; private set; }
-        internal Color? BackgroundColor { get; private set; }
-        internal Animations.Animation Animation { get; private set; }
 
         public virtual bool Enabled
         {
@@ -78,10 +68,10 @@ namespace Android.Views
         public event EventHandler Click;
         public event EventHandler<KeyEventArgs> KeyPress;
 
-        public void SetBackgroundColor(Color color) { BackgroundColor = color; }
+        public void SetBackgroundColor(Color color) { }
         public void SetPadding(int left, int top, int right, int bottom) { }
         public void Invalidate() { }
-        public void StartAnimation(Animations.Animation animation) { Animation = animation; }
+        public void StartAnimation(Animations.Animation animation) { }
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) { MeasuredHeight = 40; }
 
         public bool Post(Action action)
@@ -151,8 +141,6 @@ namespace Android.Views
 
         public ViewGroup(Context context) : base(context) { }
 
-        internal int ChildCount { get { return Children.Count; } }
-        internal View GetChildAt(int index) { return Children[index]; }
         public void AddView(View child) { AddView(child, Children.Count); }
 
         public void AddView(View child, int index)
@@ -177,8 +165,7 @@ namespace Android.Views
         {
             public const int MatchParent = -1;
             public const int WrapContent = -2;
-            public LayoutParams(int width, int height) { Width = width; Height = height; }
-            public int Width { get; set; }
+            public LayoutParams(int width, int height) { Height = height; }
             public int Height { get; set; }
         }
 
@@ -297,7 +284,6 @@ namespace Android.Views
             if (id != null) view.Id = ResourceFiles.Id(id);
             string text = (string)element.Attribute(ResourceFiles.Android + "text");
             if (text != null) ((TextView)view).Text = text;
-            if ((string)element.Attribute(ResourceFiles.Android + "orientation") == "vertical") ((LinearLayout)view).Orientation = Orientation.Vertical;
             foreach (XElement child in element.Elements()) ((ViewGroup)view).AddView(Build(child));
             return view;
         }
@@ -359,7 +345,6 @@ namespace Android.Views.Animations
 {
     public enum RepeatMode
     {
-        Restart = 1,
         Reverse = 2,
     }
 

@@ -37,7 +37,7 @@ namespace Android.Widget
 
     public class TableLayout : LinearLayout
     {
-        public TableLayout(Context context) : base(context) { Orientation = Orientation.Vertical; }
+        public TableLayout(Context context) : base(context) { }
         public bool StretchAllColumns { get; set; }
 
         public new class LayoutParams : LinearLayout.LayoutParams
@@ -89,7 +89,6 @@ namespace Android.Widget
         public GravityFlags Gravity { get; set; }
         public InputTypes InputType { get; set; }
         public IMovementMethod MovementMethod { get; set; }
-        internal int Lines { get; private set; }
 
         /// <summary>Set as Android's setText: through the filters (into empty text) and the watchers.</summary>
         public string Text
@@ -102,7 +101,7 @@ namespace Android.Widget
         public void SetTextSize(ComplexUnitType unit, float size) { TextSize = size; }
         public void SetTextColor(Color color) { }
         public void SetTypeface(Typeface typeface, TypefaceStyle style) { }
-        public void SetLines(int lines) { Lines = lines; }
+        public void SetLines(int lines) { }
         public void SetSingleLine(bool singleLine) { }
         public void SetHorizontallyScrolling(bool whether) { }
         public void SetFilters(IInputFilter[] filters) { this.filters = filters; }
@@ -175,8 +174,7 @@ namespace Android.Widget
     {
         public ImageView(Context context) : base(context) { }
         internal Bitmap Bitmap { get; private set; }
-        internal int ResourceId { get; private set; }
-        public void SetImageResource(int resId) { ResourceId = resId; }
+        public void SetImageResource(int resId) { }
         public void SetImageBitmap(Bitmap bitmap) { Bitmap = bitmap; }
     }
 

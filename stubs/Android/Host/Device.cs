@@ -91,15 +91,14 @@ namespace Android.Host
         public static Activity Launch()
         {
             Type main = App.GetTypes().First(t => t.GetCustomAttributes<ActivityAttribute>().Any(a => a.MainLauncher));
-            Invoke(() => Start(main, new Intent()));
+            Invoke(() => Start(main));
             return Top;
         }
 
-        internal static void Start(Type type, Intent intent)
+        internal static void Start(Type type)
         {
             Activity previous = Top;
             Activity activity = (Activity)Activator.CreateInstance(type);
-            activity.Intent = intent;
             activity.ActionBar.Title = type.GetCustomAttribute<ActivityAttribute>().Label;
             lock (Activities) Activities.Add(activity);
             if (previous != null) previous.Pause();

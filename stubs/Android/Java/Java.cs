@@ -55,8 +55,7 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface)]
     public class RegisterAttribute : Attribute
     {
-        public RegisterAttribute(string name) { Name = name; }
-        public string Name { get; private set; }
+        public RegisterAttribute(string name) { }
     }
 
     [AttributeUsage(AttributeTargets.Assembly)]

@@ -10,7 +10,7 @@ namespace Android.Support.V4.Content
         {
             if (!Android.Content.Manifest.HasProvider(authority))
                 throw new ArgumentException("Couldn't find meta-data for provider with authority " + authority);
-            return new Android.Net.Uri("content://" + authority + "/" + System.IO.Path.GetFileName(file.Path), file.Path);
+            return new Android.Net.Uri(file.Path);
         }
     }
 }
