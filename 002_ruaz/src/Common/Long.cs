@@ -3,7 +3,7 @@ namespace ru.az.Common
     using System.Globalization;
 
     /// <summary>
-    /// A boxed 64-bit number, as the transport's Java original kept ids.
+    /// A boxed 64-bit number: an object's code as the transport reads and writes it.
     /// </summary>
     public class Long
     {
