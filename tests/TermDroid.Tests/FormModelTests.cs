@@ -101,7 +101,7 @@ namespace TermDroid.Tests
         [Fact]
         public void FormStopsAtItsEndAndEmptyElementsReadNothingMore()
         {
-            XmlReader reader = Open(@"<envelope><form label='A'><parameters>
+            XmlReader reader = Open(@"<envelope><form label='A'><tag/><parameters>
                 <metadata><PARAMS><QTY type='number'/><STORE type='struct'/><ROWS type='containerlist'/></PARAMS></metadata>
                 <data><PARAMS><STORE value='1'/><ROWS value='r'/><QTY value='4'></QTY></PARAMS></data>
                 </parameters><actions><action code='X'/><action code='Y'/></actions></form><next/><form label='B'/></envelope>");
@@ -164,6 +164,11 @@ namespace TermDroid.Tests
             response.setObject(full);
             Assert.Equal("7", RoundTrip(response, new ResponsePart()).getObject().getObjCode().ToString());
             Assert.Null(RoundTrip(new ResponsePart(), new ResponsePart()).getObject());
+            XmlReader reader = Open("<reply><response/><object code='9'/></reply>");
+            reader.Read();
+            ResponsePart noObject = new ResponsePart();
+            noObject.buildPart(reader);
+            Assert.Null(noObject.getObject());
         }
     }
 }

@@ -159,10 +159,10 @@ namespace ru.az.Terminal.Transport
             }
             this.label = reader.GetAttribute(TAG_LABEL);
             // Each section loop below exits on its own end element, so the outer checks see that
-            // end node and move on without matching it.
+            // end node and move on without matching it; an empty section has none and is skipped.
             while (reader.Read())
             {
-                if (reader.NodeType == XmlNodeType.Element && reader.Name.Equals(TAG_TAG))
+                if (reader.NodeType == XmlNodeType.Element && reader.Name.Equals(TAG_TAG) && !reader.IsEmptyElement)
                 {
                     while (reader.Read())
                     {
@@ -215,11 +215,11 @@ namespace ru.az.Terminal.Transport
                         }
                     }
                 }
-                if (reader.NodeType == XmlNodeType.Element && reader.Name.Equals(TAG_PARAMETERS))
+                if (reader.NodeType == XmlNodeType.Element && reader.Name.Equals(TAG_PARAMETERS) && !reader.IsEmptyElement)
                 {
                     while (reader.Read())
                     {
-                        if (reader.NodeType == XmlNodeType.Element && reader.Name == TAG_PARAMS_META)
+                        if (reader.NodeType == XmlNodeType.Element && reader.Name == TAG_PARAMS_META && !reader.IsEmptyElement)
                         {
                             while (reader.Read())
                             {
@@ -256,7 +256,7 @@ namespace ru.az.Terminal.Transport
                                 }
                             }
                         }
-                        if (reader.NodeType == XmlNodeType.Element && reader.Name == TAG_PARAMS_DATA)
+                        if (reader.NodeType == XmlNodeType.Element && reader.Name == TAG_PARAMS_DATA && !reader.IsEmptyElement)
                         {
                             while (reader.Read())
                             {
@@ -332,7 +332,7 @@ namespace ru.az.Terminal.Transport
                         }
                     }
                 }
-                if (reader.NodeType == XmlNodeType.Element && reader.Name == TAG_ACTIONS)
+                if (reader.NodeType == XmlNodeType.Element && reader.Name == TAG_ACTIONS && !reader.IsEmptyElement)
                 {
                     while (reader.Read())
                     {

@@ -23,7 +23,8 @@ namespace ru.az.Terminal.Transport
 
         public void buildPart(XmlReader reader)
         {
-            if (reader.Name != NAME) return;
+            // An empty response has no end element to wait for.
+            if (reader.Name != NAME || reader.IsEmptyElement) return;
 
             while (reader.Read())
             {
