@@ -206,6 +206,9 @@ namespace TermDroid.Tests
                 "Склад|5. <Холодный> of 2|Принять по накладной / Проверить сроки", "A|B|C", "1-1|A1", "1-2|A2", "001|NEW|Молоко|002|DONE|Хлеб",
                 "6. (Показать)|7. (Отправить)|8. (Назад)" })
                 Assert.Contains(part, s);
+            ListView rows = Device.Invoke(() => (ListView)Panel().getControl("ROWS").getControl());
+            ListViewAdapter adapter = (ListViewAdapter)rows.Adapter;
+            Assert.NotEqual(14f, Device.Invoke(() => ((ListViewHolder)adapter.GetView(1, adapter.GetView(0, null, rows), rows).Tag).topText.TextSize));
             Run("type 1 A7", "type 2 2.5", "tap 3", "select 5 0", "key F1");
             Assert.StartsWith("== Получено ==|Ячейка|1. -[A7]|Количество|2. -[2.5]|Проверено|3. -[ ]|Дата|4. -[", Scr());
             Assert.Contains("Склад|5. -<Основной> of 2|001|6. (Назад)", Scr());
@@ -264,6 +267,8 @@ namespace TermDroid.Tests
             Assert.Equal("2", Val("STORE"));
             Run("scan N12");
             Assert.Equal("12", Val("QTY"));
+            Run("scan NX");
+            Assert.Equal("", Val("QTY"));
             Assert.Equal(new[] { "r", "7" }, new[] { Val("RO"), Val("CELL") });
         }
 

@@ -63,13 +63,16 @@ namespace TermDroid
 			PlanCount.Text = containers[position].Plancount;
 			PlaceLabel.Text = containers[position].Place;
 
-			// A recycled view keeps its selected image, because nothing resets the image when the
-			// id does not match.
+			// A recycled view may still show the selected image, so any other row clears it.
 			if (currentContainer != null)
 			{
 				if (currentContainer.Equals(containers[position].Id))
 				{
 					imgPeek.SetImageResource(Resource.Drawable.selected);
+				}
+				else
+				{
+					imgPeek.SetImageDrawable(null);
 				}
 			}
 

@@ -97,7 +97,7 @@ namespace TermDroid
 						TextView textPlan = new TextView(context);
 						textPlan.Gravity = GravityFlags.Bottom | GravityFlags.CenterHorizontal;
 						textPlan.Text = cd.Plancount;
-						textPlan.TextSize = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 20, Context.Resources.DisplayMetrics);
+						textPlan.TextSize = 20;
 						textPlan.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 						imageContainer.SetImageResource(Resource.Drawable.selected);
 						layoutId0.AddView(textPlan);
@@ -125,7 +125,7 @@ namespace TermDroid
 						TextView textFixCount = new TextView(context);
 						textFixCount.Gravity = GravityFlags.Bottom | GravityFlags.Right;
 						textFixCount.Text = cd.Fixedcount;
-						textFixCount.TextSize = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 10, Context.Resources.DisplayMetrics);
+						textFixCount.TextSize = 10;
 						textFixCount.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 						layoutId0.AddView(textFixCount);
 					}
@@ -139,7 +139,7 @@ namespace TermDroid
 					TextView textPlace = new TextView(context);
 					textPlace.Gravity = GravityFlags.Top | GravityFlags.Start;
 					textPlace.Text = cd.Place;
-					textPlace.TextSize = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 10, Context.Resources.DisplayMetrics);
+					textPlace.TextSize = 10;
 					textPlace.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 					layoutId0.AddView(textPlace);
 

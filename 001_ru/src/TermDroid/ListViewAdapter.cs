@@ -34,14 +34,14 @@ namespace TermDroid
 
 		/// <summary>
 		/// Holder pattern: the child views are looked up once per inflated row and kept in the
-		/// view's Tag.
+		/// view's Tag. A row that had a Style is not reused, as its fonts and colours would stay.
 		/// </summary>
 		public override View GetView(int position, View convertView, ViewGroup parent)
 		{
 			ListViewData rowItem = base.GetItem(position);
 
 			ListViewHolder holder;
-			if (convertView == null)
+			if (convertView == null || !string.IsNullOrEmpty(((ListViewHolder)convertView.Tag).style))
 			{
 				convertView = inflater.Inflate(Resource.Layout.listview_row_item, null);
 				holder = new ListViewHolder();

@@ -87,8 +87,8 @@ namespace TermDroid
                 totalHeight += listItem.MeasuredHeight;
             }
 
-            // With zero items this adds a negative divider height.
-            totalHeight += listView.DividerHeight * (items - 1);
+            // Dividers lie between rows, so zero items add none.
+            totalHeight += listView.DividerHeight * System.Math.Max(items - 1, 0);
 
             ViewGroup.LayoutParams layoutParams = listView.LayoutParameters;
             layoutParams.Height = totalHeight;

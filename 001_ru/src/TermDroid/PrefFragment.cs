@@ -41,10 +41,15 @@ namespace TermDroid
 			string versionCode = Android.App.Application.Context.ApplicationContext.PackageManager.GetPackageInfo (Android.App.Application.Context.ApplicationContext.PackageName, 0).VersionCode.ToString();
 			pref_app_version.Summary = versionName + " (" + versionCode + ")";
 
-			// Registered so the summaries update while the screen is open; the listener is never
-			// unregistered here.
+			// Registered so the summaries update while the screen is open; unregistered in OnDestroy.
 			PreferenceScreen.SharedPreferences.RegisterOnSharedPreferenceChangeListener (this);
 			
+		}
+
+		public override void OnDestroy ()
+		{
+			PreferenceScreen.SharedPreferences.UnregisterOnSharedPreferenceChangeListener (this);
+			base.OnDestroy ();
 		}
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

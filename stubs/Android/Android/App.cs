@@ -153,6 +153,7 @@ namespace Android.App
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) { return null; }
         public virtual void OnResume() { }
         public virtual void OnPause() { }
+        public virtual void OnDestroy() { }
         public virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
 
         /// <summary>Leaves the request pending until the device's app (the camera) answers it.</summary>
@@ -259,7 +260,7 @@ namespace Android.App
             if (Title != null || Message != null) Device.Print("dialog: " + Title + ": " + Message);
         }
 
-        public void Hide() { }
+        public void Dismiss() { }
     }
 
     public class AlertDialog : Dialog

@@ -175,6 +175,7 @@ namespace Android.Widget
         public ImageView(Context context) : base(context) { }
         internal Bitmap Bitmap { get; private set; }
         public void SetImageResource(int resId) { }
+        public void SetImageDrawable(Drawable drawable) { }
         public void SetImageBitmap(Bitmap bitmap) { Bitmap = bitmap; }
     }
 

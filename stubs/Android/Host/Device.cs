@@ -113,6 +113,7 @@ namespace Android.Host
             activity.Pause();
             lock (Activities) Activities.Remove(activity);
             activity.Stop();
+            foreach (Fragment fragment in activity.FragmentManager.Added) fragment.OnDestroy();
             if (wasTop && Top != null) Top.Resume();
         }
 

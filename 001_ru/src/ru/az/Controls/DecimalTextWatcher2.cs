@@ -82,9 +82,9 @@ namespace ru.az.Controls
                     else if (field.Precision == 0 || field.Precision < strInsert.Length - i - 1)
                     {
                         Toast.MakeText(context, "separator 2 " + i.ToString(), ToastLength.Short).Show();
-                        // Only the last character is dropped. With Precision 2, "1.234" becomes
-                        // "1.23"; with Precision 0, "12." becomes "12".
-                        return strInsert.Substring(0, strInsert.Length - 1);
+                        // The decimals are cut to Precision. With Precision 2, "1.2345" becomes
+                        // "1.23"; with Precision 0, "12.3" becomes "12".
+                        return strInsert.Substring(0, i + (field.Precision == 0 ? 0 : field.Precision + 1));
                     }
                     isSeparator = true;
                 }

@@ -101,8 +101,9 @@ namespace ru.az.Terminal.Container
         protected override void setBarCode(string code)
         {
 
-            // Decimal.Parse uses the current culture and throws on a code that is not a number.
-            field.Value = Decimal.Parse(code);
+            // Read in the invariant culture, as the form's data is; a code that is not a number
+            // clears the field.
+            field.Value = RefNumber.ParseInvariant(code)?.Value;
             field.Invalidate();
 
         }

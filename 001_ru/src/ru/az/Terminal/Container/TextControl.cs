@@ -70,13 +70,13 @@ namespace ru.az.Terminal.Container
             {
 
                 field.RequestFocus();
-                // On Android 9 and later a dialog is briefly shown and hidden after RequestFocus,
+                // On Android 9 and later a dialog is briefly shown and dismissed after RequestFocus,
                 // so that focus and the keyboard go to the field.
                 if (Android.OS.Build.VERSION.SdkInt>=Android.OS.BuildVersionCodes.P)
                 {
                     Android.App.Dialog dialog =new Android.App.Dialog(getContext());
                     dialog.Show();
-                    dialog.Hide();
+                    dialog.Dismiss();
                     dialog.Dispose();
 
                 }
