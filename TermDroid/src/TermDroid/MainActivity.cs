@@ -235,14 +235,14 @@ namespace TermDroid
 				{
 					return true;
 				}
-				// Enter, key code 160 and key codes 131 to 142 are handled on key-up only; their
+				// Enter, NumpadEnter and F1 to F12 are handled on key-up only; their
 				// key-down is swallowed below so the action never fires twice.
-				if ((e.KeyCode == Keycode.Enter || (int)e.KeyCode == 160) || ((int)e.KeyCode>= 131 && (int)e.KeyCode<=142)) {
+				if ((e.KeyCode == Keycode.Enter || e.KeyCode == Keycode.NumpadEnter) || (e.KeyCode>= Keycode.F1 && e.KeyCode<=Keycode.F12)) {
 					BasePanel pan = (BasePanel)panels.Peek();
 					if (pan != null) {
 						String keyEvent = e.KeyCode.ToString();
 						// Both Enter keys map to the "Return" action name that forms register.
-						if (e.KeyCode == Keycode.Enter || (int)e.KeyCode == 160) {
+						if (e.KeyCode == Keycode.Enter || e.KeyCode == Keycode.NumpadEnter) {
 							keyEvent = "Return";
 						}
 						pan.execByKey(keyEvent);
@@ -258,7 +258,7 @@ namespace TermDroid
 				{
 					return true; 
 				}
-				if ((e.KeyCode == Keycode.Enter || (int)e.KeyCode == 160) || ((int)e.KeyCode>= 131 && (int)e.KeyCode<=142)) {
+				if ((e.KeyCode == Keycode.Enter || e.KeyCode == Keycode.NumpadEnter) || (e.KeyCode>= Keycode.F1 && e.KeyCode<=Keycode.F12)) {
 					return true;
 				}
 			}

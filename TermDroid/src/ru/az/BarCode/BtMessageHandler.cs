@@ -9,14 +9,14 @@ using TermDroid;
 namespace ru.az.BarCode
 {
     /// <summary>
-    /// Dispatches Bluetooth scanner messages by Message.What. The codes 2, 4 and 5 must match what
-    /// the sender sets.
+    /// Dispatches Bluetooth scanner messages by Message.What, with the codes from Constants that the
+    /// sender uses.
     /// </summary>
     public class BtMessageHandler : Handler
     {
-        private const int BTM_RESULTDATA = 2;
-        private const int BTM_CONNECTED_DEVICE_NAME = 4;
-        private const int BTM_TOAST = 5;
+        private const int BTM_RESULTDATA = Constants.MESSAGE_READ;
+        private const int BTM_CONNECTED_DEVICE_NAME = Constants.MESSAGE_DEVICE_NAME;
+        private const int BTM_TOAST = Constants.MESSAGE_TOAST;
 
         MainActivity context;
         public BtMessageHandler(MainActivity _context)
@@ -47,8 +47,7 @@ namespace ru.az.BarCode
                 case BTM_CONNECTED_DEVICE_NAME:
                     if (context != null)
                     {
-                        // The device name is read from the "device_name" bundle key.
-                        Android.Widget.Toast.MakeText(context, "Connected to " + msg.Data.GetString("device_name") + ".", ToastLength.Short).Show();;
+                        Android.Widget.Toast.MakeText(context, "Connected to " + msg.Data.GetString(Constants.DEVICE_NAME) + ".", ToastLength.Short).Show();;
                     }
                     break;
                 case BTM_TOAST:

@@ -132,13 +132,13 @@ namespace ru.az.Terminal.Container
         }
 
         /// <summary>
-        /// Enter or key code 160 runs the top panel's "Return" action on release. The key press is
+        /// Enter or NumpadEnter runs the top panel's "Return" action on release. The key press is
         /// also marked handled, so the view does not act on it separately.
         /// </summary>
         void OnEnterKeyDown(View.KeyEventArgs e)
         {
             e.Handled = false;
-            if (e.Event.Action == KeyEventActions.Up && (e.KeyCode == Keycode.Enter || (int)e.KeyCode == 160))
+            if (e.Event.Action == KeyEventActions.Up && (e.KeyCode == Keycode.Enter || e.KeyCode == Keycode.NumpadEnter))
             {
                 var activity = (MainActivity)context;
                 var panel = (BasePanel)activity.panels.Peek();
@@ -149,7 +149,7 @@ namespace ru.az.Terminal.Container
                 }
                     
             }
-            if (e.Event.Action == KeyEventActions.Down && (e.KeyCode == Keycode.Enter || (int)e.KeyCode == 160))
+            if (e.Event.Action == KeyEventActions.Down && (e.KeyCode == Keycode.Enter || e.KeyCode == Keycode.NumpadEnter))
             {
                 e.Handled = true;
             }

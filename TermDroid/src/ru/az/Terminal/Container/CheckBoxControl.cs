@@ -29,7 +29,7 @@ namespace ru.az.Terminal.Container
             field.Checked = (num != null) && (num.Value != Decimal.Zero);
             field.Enabled = !data.isReadOnly();
 
-            field.LayoutParameters = new TableRow.LayoutParams(0, -2, 9);
+            field.LayoutParameters = new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9);
 
             this.AddView(field, 1);
 

@@ -32,7 +32,7 @@ namespace ru.az.Terminal.Container
                 field.Text = (dateBase.AddMilliseconds(long.Parse(data.getData()))).ToString("dd/MM/yy HH:mm:ss");
             field.Enabled = !data.isReadOnly();
 
-            field.LayoutParameters = (new TableRow.LayoutParams(0, -2, 9));
+            field.LayoutParameters = (new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9));
 
             this.setFontStyle();
 

@@ -30,8 +30,8 @@ namespace ru.az.Terminal.Container
             field.Text = (data.getData());
 
 
-            // Width 0 with weight 10 lets the text fill the whole row; -2 is WRAP_CONTENT height.
-            field.LayoutParameters = new TableRow.LayoutParams(0, -2, 10);
+            // Width 0 with weight 10 lets the text fill the whole row.
+            field.LayoutParameters = new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 10);
 
 
             setFontStyle();

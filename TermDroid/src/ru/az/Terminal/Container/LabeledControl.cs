@@ -26,7 +26,7 @@ namespace ru.az.Terminal.Container
 
 
             // Weight 3 against the editor's 9 gives the caption about a quarter of the row.
-            label.LayoutParameters = (new TableRow.LayoutParams(0, -2, 3));
+            label.LayoutParameters = (new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 3));
             this.setLabelFontStyle(data);
 
             this.AddView(label, 0);

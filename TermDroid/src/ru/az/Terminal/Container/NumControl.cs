@@ -46,7 +46,7 @@ namespace ru.az.Terminal.Container
 
 
 
-            field.LayoutParameters = (new TableRow.LayoutParams(0, -2, 9));
+            field.LayoutParameters = (new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9));
 
 
             field.FocusableInTouchMode = true;

@@ -260,8 +260,7 @@ namespace ru.az.Terminal.Transport
                         {
                             while (reader.Read())
                             {
-                                // Same element name as TAG_PARAMS.
-                                if (reader.NodeType == XmlNodeType.Element && reader.Name.Equals("PARAMS"))
+                                if (reader.NodeType == XmlNodeType.Element && reader.Name.Equals(TAG_PARAMS))
                                 {
                                     if (reader.IsEmptyElement)
                                     {

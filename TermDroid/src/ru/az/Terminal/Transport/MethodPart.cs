@@ -115,7 +115,7 @@ namespace ru.az.Terminal.Transport
                     ArrayList objs = new ArrayList();
                     while (reader.Read())
                     {
-                        if (reader.NodeType == XmlNodeType.Element && reader.Name == "object")
+                        if (reader.NodeType == XmlNodeType.Element && reader.Name == MethodObject.NAME)
                         {
                             MethodObject mo = new MethodObject();
                             mo.buildPart(reader);
