@@ -34,7 +34,7 @@ namespace TermDroid
 
 		public override Java.Lang.Object GetItem(int position)
 		{
-			return (Java.Lang.Object)containers.Get(position);
+			return containers.Get(position);
 		}
 
 		public override long GetItemId(int position)

@@ -186,7 +186,7 @@ namespace TermDroid
 					table.AddView(row);
 					Column = 0;
 				}
-				((ViewGroup)row).AddView(container, Column);
+				row.AddView(container, Column);
 			}
 			AddView (table);
 		}

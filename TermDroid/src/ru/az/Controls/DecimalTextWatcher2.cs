@@ -52,9 +52,7 @@ namespace ru.az.Controls
         /// </summary>
         string ProcessInput(string input)
         {
-            char numSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign[0];
             char floatSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator[0];
-            string currentText = field.Text;
 
             string strInsert = input
                 .Replace('.', floatSeparator)

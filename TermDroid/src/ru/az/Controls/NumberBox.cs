@@ -28,7 +28,7 @@ namespace ru.az.Controls
 
         public decimal? Value
         {
-            get { return NumberValue == null ? (decimal?)null : NumberValue.Value; }
+            get { return NumberValue?.Value; }
             set
             {
                 Text = value == null ? "" : value.Value.ToString(CultureInfo.CurrentCulture);

@@ -27,7 +27,6 @@ namespace ru.az.Terminal.Container
         {
             context = _context;
             cntData = data;
-            LayoutInflater inflater = LayoutInflater.From(context);
             // Padding is 3dp left and right and 1dp top and bottom, converted for screen density.
             // At density 2.0 that is 6px and 2px.
             this.SetPadding((int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 3, base.Context.Resources.DisplayMetrics),
@@ -193,7 +192,6 @@ namespace ru.az.Terminal.Container
                 {
                     try
                     {
-                        int a = Color.ParseColor(cntData.getBackGroundColor());
                         ((Button)row).Background.SetColorFilter(Color.ParseColor(cntData.getBackGroundColor()), PorterDuff.Mode.Multiply);
                     }
                     catch (Exception)

@@ -150,7 +150,7 @@ namespace ru.az.Terminal.Container
                     // Runs on success, cancel and error alike, so no photo file is left behind.
                     System.IO.File.Delete(_currentPhotoPath);
                 }
-                catch (Exception delEx)
+                catch (Exception)
                 {
                 }
 
