@@ -32,7 +32,7 @@ namespace TermDroid
 			Orientation = Orientation.Vertical;
 			this.SetVerticalGravity(GravityFlags.FillVertical);
 			// A read-only control disables the whole list.
-			list.Enabled = (!data.isReadOnly());
+			list.Enabled = !data.isReadOnly();
 			this.data = data.getData();
 			
 			List<ListViewData> list_datas = new List<ListViewData>();

@@ -29,10 +29,10 @@ namespace ru.az.Terminal.Container
             field.SetLines(1);
             field.SetSingleLine(true);
             if (data.getData() != null)
-                field.Text = (dateBase.AddMilliseconds(long.Parse(data.getData()))).ToString("dd/MM/yy HH:mm:ss");
+                field.Text = dateBase.AddMilliseconds(long.Parse(data.getData())).ToString("dd/MM/yy HH:mm:ss");
             field.Enabled = !data.isReadOnly();
 
-            field.LayoutParameters = (new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9));
+            field.LayoutParameters = new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9);
 
             this.setFontStyle();
 

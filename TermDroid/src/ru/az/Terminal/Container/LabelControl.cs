@@ -27,7 +27,7 @@ namespace ru.az.Terminal.Container
                 field.SetLines(data.getRows());
                 field.SetSingleLine(false);
             }
-            field.Text = (data.getData());
+            field.Text = data.getData();
 
 
             // Width 0 with weight 10 lets the text fill the whole row.

@@ -22,11 +22,11 @@ namespace ru.az.Terminal.Container
         {
             LayoutInflater inflater = LayoutInflater.From(context);
             label = (TextView)inflater.Inflate(Resource.Layout.TextView, null);
-            label.Text = (data.getLabel());
+            label.Text = data.getLabel();
 
 
             // Weight 3 against the editor's 9 gives the caption about a quarter of the row.
-            label.LayoutParameters = (new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 3));
+            label.LayoutParameters = new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 3);
             this.setLabelFontStyle(data);
 
             this.AddView(label, 0);

@@ -64,7 +64,7 @@ namespace ru.az.Terminal.Container
             }
             list.KeyPress += controlKeyDown;
 
-            list.LayoutParameters = (new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9));
+            list.LayoutParameters = new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9);
 
             list.FocusableInTouchMode = true;
             this.AddView(list, 1);
@@ -92,7 +92,7 @@ namespace ru.az.Terminal.Container
                 return itemIdList[list.SelectedItemPosition];
             }
             else
-                return ("0");
+                return "0";
         }
 
         public override bool setFocus()

@@ -31,13 +31,13 @@ namespace ru.az.Terminal.Container
             field.Precision = data.getPrecision();
             // A max scale of zero or less keeps the NumberBox default.
             if (data.getMaxScale() > 0)
-                field.MaxScale = (data.getMaxScale());
+                field.MaxScale = data.getMaxScale();
 
             field.SetLines(1);
             field.SetSingleLine(true);
             if (data.getData() != null)
             {
-                field.Text = (data.getData());
+                field.Text = data.getData();
                 // The initial data is read as an invariant-culture number, so a comma decimal
                 // separator may fail to parse.
                 field.NumberValue = RefNumber.ParseInvariant(data.getData());
@@ -46,7 +46,7 @@ namespace ru.az.Terminal.Container
 
 
 
-            field.LayoutParameters = (new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9));
+            field.LayoutParameters = new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9);
 
 
             field.FocusableInTouchMode = true;

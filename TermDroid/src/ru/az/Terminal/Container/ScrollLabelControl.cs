@@ -24,7 +24,7 @@ namespace ru.az.Terminal.Container
             LayoutInflater inflater = LayoutInflater.From(context);
             field = (TextView)inflater.Inflate(Resource.Layout.ScrollLabel, null);
 
-            field.LayoutParameters = (new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 10));
+            field.LayoutParameters = new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 10);
             if (data.getRows() != 1)
             {
                 field.SetLines(data.getRows());
@@ -60,7 +60,7 @@ namespace ru.az.Terminal.Container
 
             }
 
-            field.Text = (sb.ToString());
+            field.Text = sb.ToString();
 
             this.setFontStyle();
             this.AddView(field, 0);

@@ -37,7 +37,7 @@ namespace ru.az.Terminal.Container
             field.Text=data.getData();
             field.Enabled = !data.isReadOnly();
 
-            field.LayoutParameters = (new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9));
+            field.LayoutParameters = new TableRow.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, 9);
 
             field.FocusableInTouchMode = true;
 
