@@ -55,7 +55,7 @@ namespace TermDroid
 			}
 
 			TextView Label = convertView.FindViewById<TextView>(Resource.Id.textLavel);
-            ImageView imgPeek = convertView.FindViewById<ImageView>(Resource.Id.pallet);
+            ImageView imgPallet = convertView.FindViewById<ImageView>(Resource.Id.pallet);
             TextView PlanCount = convertView.FindViewById<TextView>(Resource.Id.textCount);
             TextView PlaceLabel = convertView.FindViewById<TextView>(Resource.Id.textLocation);
 
@@ -68,11 +68,11 @@ namespace TermDroid
 			{
 				if (currentContainer.Equals(containers[position].Id))
 				{
-					imgPeek.SetImageResource(Resource.Drawable.selected);
+					imgPallet.SetImageResource(Resource.Drawable.selected);
 				}
 				else
 				{
-					imgPeek.SetImageDrawable(null);
+					imgPallet.SetImageDrawable(null);
 				}
 			}
 

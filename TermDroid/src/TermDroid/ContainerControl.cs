@@ -69,16 +69,16 @@ namespace TermDroid
 				container.LayoutParameters = lp0;
 				container.Orientation = Orientation.Vertical;
 				container.Background = drawable;
-				FrameLayout layoutId0 = (FrameLayout)inflater.Inflate(Resource.Layout.container, null);
-				container.AddView (layoutId0);
-				layoutId0.LayoutParameters = lp0;
+				FrameLayout frame = (FrameLayout)inflater.Inflate(Resource.Layout.container, null);
+				container.AddView (frame);
+				frame.LayoutParameters = lp0;
 
 				// Only a non-empty id means a real container; anything else falls through to the
 				// grey crossed cell.
 				if (cd.Id != null && cd.Id.Length > 0)
 				{
 					ImageView imageContainer = (ImageView)inflater.Inflate(Resource.Layout.container_img, null);
-					layoutId0.AddView(imageContainer);
+					frame.AddView(imageContainer);
 					if (cd.Color != null && cd.Color.Length > 0)
 					{
 						// A colour string that cannot be parsed is ignored and the cell keeps its
@@ -100,7 +100,7 @@ namespace TermDroid
 						textPlan.TextSize = 20;
 						textPlan.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 						imageContainer.SetImageResource(Resource.Drawable.selected);
-						layoutId0.AddView(textPlan);
+						frame.AddView(textPlan);
 					}
 					else
 					{
@@ -111,7 +111,7 @@ namespace TermDroid
 							FrameLayout.LayoutParams lp = new FrameLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
 							lp.Gravity = GravityFlags.Bottom | GravityFlags.Left;
 							imageTara.LayoutParameters = lp;
-							layoutId0.AddView(imageTara);
+							frame.AddView(imageTara);
 						}
 						
 						// Without a plan count the cell is light grey, except for PROTOTYPE
@@ -127,7 +127,7 @@ namespace TermDroid
 						textFixCount.Text = cd.Fixedcount;
 						textFixCount.TextSize = 10;
 						textFixCount.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
-						layoutId0.AddView(textFixCount);
+						frame.AddView(textFixCount);
 					}
 					
 					TextView textLabel = new TextView(context);
@@ -141,7 +141,7 @@ namespace TermDroid
 					textPlace.Text = cd.Place;
 					textPlace.TextSize = 10;
 					textPlace.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
-					layoutId0.AddView(textPlace);
+					frame.AddView(textPlace);
 
 					// The current cell is matched against the entry key, not cd.Id.
 					if (Current != null)
@@ -156,7 +156,7 @@ namespace TermDroid
 				{
 					container.SetBackgroundColor(Android.Graphics.Color.Gray);
 					ImageView imageX = (ImageView)inflater.Inflate(Resource.Layout.container_x, null);
-					layoutId0.AddView(imageX);
+					frame.AddView(imageX);
 					TextView textX = new TextView(context);
 					textX.Gravity = GravityFlags.Top | GravityFlags.CenterHorizontal;
 					textX.Text = "    ";
@@ -167,12 +167,12 @@ namespace TermDroid
 				// The column count comes from MaxContainers divided by 2, or by 3 above 6. For
 				// example, 6 gives 3 columns and 9 gives 3 columns. A positive Columns value
 				// overrides this.
-				int two = 2;
+				int rowCount = 2;
 				if (MaxContainers > 6)
 				{
-					two = 3;
+					rowCount = 3;
 				}
-				int col = MaxContainers / two;
+				int col = MaxContainers / rowCount;
 				if (Columns > 0)
 				{
 					col = Columns;

@@ -27,7 +27,7 @@ namespace TermDroid
 			TableRow table = new TableRow (context);
 			table.LayoutParameters = new TableRow.LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent, 10f);
             IEnumerator enc = datas.GetEnumerator();
-			int coloumn = 0;
+			int column = 0;
 			while (enc.MoveNext())
 			{
 				DictionaryEntry de = (DictionaryEntry)enc.Current;
@@ -62,8 +62,8 @@ namespace TermDroid
 					label.SetBackgroundColor(Color.Black);
 				else
 					label.SetBackgroundColor(Color.Gray);
-				table.AddView(label, coloumn);
-                coloumn++;
+				table.AddView(label, column);
+                column++;
             }
 			AddView (table);
 		}

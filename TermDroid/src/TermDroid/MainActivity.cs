@@ -40,7 +40,7 @@ namespace TermDroid
 		private AutoResetEvent thEvent = new AutoResetEvent (false);
 		private BlueToothManager manager;
 		private BtMessageHandler messageHandler;
-		private bool isColse = false;
+		private bool isClose = false;
 		private ScanBroadcastReceiver sbr;
 		
 		private IUsbSerialPort port = null;

@@ -35,7 +35,7 @@ namespace ru.az.Controls
             string currentText = dest+"";
             string sourceText = source+"";
 
-            char numSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign[0];
+            char negativeSign = System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign[0];
             char floatSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator[0];
             
             // Both '.' and ',' become the culture's decimal separator, so either key works.
@@ -50,7 +50,7 @@ namespace ru.az.Controls
             bool isSeparator = false;
             for (int i = 0; i < c.Length; i++)
             {
-                if (c[i] == numSeparator)
+                if (c[i] == negativeSign)
                 {
                     // The negative sign is allowed only as the first character, and only when
                     // AllowNegative is set.

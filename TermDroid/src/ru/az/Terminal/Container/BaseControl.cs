@@ -82,12 +82,12 @@ namespace ru.az.Terminal.Container
                 // into "123". When prefixes exist and none match, the scan is rejected.
                 if (prefixes.Count > 0)
                 {
-                    string currrentCode = data.Code;
+                    string currentCode = data.Code;
                     foreach (string prefix in prefixes)
                     {
-                        if (currrentCode.StartsWith(prefix))
+                        if (currentCode.StartsWith(prefix))
                         {
-                            barCode = currrentCode.Substring(prefix.Length);
+                            barCode = currentCode.Substring(prefix.Length);
                             break;
                         }
                     }
@@ -161,21 +161,21 @@ namespace ru.az.Terminal.Container
         /// </summary>
         protected virtual void setFontStyle()
         {
-            View row = getControl();
+            View view = getControl();
 
-            if (row == null)
+            if (view == null)
                 return;
-            if (row is Button)
+            if (view is Button)
             {
                 // Text size is set in sp.
                 if (cntData.getFontSize() > 0)
-                    ((Button)row).TextSize = cntData.getFontSize();
+                    ((Button)view).TextSize = cntData.getFontSize();
                 if (!String.IsNullOrEmpty(cntData.getFontColor()))
                 {
                     // An invalid color string is ignored and the current color stays.
                     try
                     {
-                        ((Button)row).SetTextColor(Color.ParseColor(cntData.getFontColor()));
+                        ((Button)view).SetTextColor(Color.ParseColor(cntData.getFontColor()));
                     }
                     catch (Exception)
                     {
@@ -183,7 +183,7 @@ namespace ru.az.Terminal.Container
 
                 }
                 if (cntData.getFontStyle() > 0)
-                    ((Button)row).SetTypeface(null, (TypefaceStyle)cntData.getFontStyle());
+                    ((Button)view).SetTypeface(null, (TypefaceStyle)cntData.getFontStyle());
 
                 // Buttons get a multiply color filter on their background drawable, lightgray by
                 // default, so the drawable's shape is kept. TextViews get a solid background
@@ -192,7 +192,7 @@ namespace ru.az.Terminal.Container
                 {
                     try
                     {
-                        ((Button)row).Background.SetColorFilter(Color.ParseColor(cntData.getBackGroundColor()), PorterDuff.Mode.Multiply);
+                        ((Button)view).Background.SetColorFilter(Color.ParseColor(cntData.getBackGroundColor()), PorterDuff.Mode.Multiply);
                     }
                     catch (Exception)
                     {
@@ -200,19 +200,19 @@ namespace ru.az.Terminal.Container
                 }
                 else
                 {
-                    ((Button)row).Background.SetColorFilter(Color.ParseColor("lightgray"), PorterDuff.Mode.Multiply);
+                    ((Button)view).Background.SetColorFilter(Color.ParseColor("lightgray"), PorterDuff.Mode.Multiply);
                    
                 }
             }
-            else if (row is TextView)
+            else if (view is TextView)
             {
                 if (cntData.getFontSize() > 0)
-                    ((TextView)row).TextSize = cntData.getFontSize();
+                    ((TextView)view).TextSize = cntData.getFontSize();
                 if (!String.IsNullOrEmpty(cntData.getFontColor()))
                 {
                     try
                     {
-                        ((TextView)row).SetTextColor(Color.ParseColor(cntData.getFontColor()));
+                        ((TextView)view).SetTextColor(Color.ParseColor(cntData.getFontColor()));
                     }
                     catch (Exception)
                     {
@@ -220,13 +220,13 @@ namespace ru.az.Terminal.Container
 
                 }
                 if (cntData.getFontStyle() > 0)
-                    ((TextView)row).SetTypeface(null, (TypefaceStyle)cntData.getFontStyle());
+                    ((TextView)view).SetTypeface(null, (TypefaceStyle)cntData.getFontStyle());
 
                 if (!String.IsNullOrEmpty(cntData.getBackGroundColor()))
                 {
                     try
                     {
-                        ((TextView)row).SetBackgroundColor(Color.ParseColor(cntData.getBackGroundColor()));
+                        ((TextView)view).SetBackgroundColor(Color.ParseColor(cntData.getBackGroundColor()));
                     }
                     catch (Exception) {
 
